@@ -83,7 +83,7 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 
         public const ShakeType DEFAULT_SHAKE_TYPE = ShakeType.Linear;
         public const ShakeEndType DEFAULT_SHAKE_END_TYPE = ShakeEndType.ShakeUntilEnd;
-        public const ShakeSpeed DEFAULT_SHAKE_SPEED = ShakeSpeed.Medium;
+        public const ShakeSpeed DEFAULT_SHAKE_SPEED = ShakeSpeed.Normal;
         /// <summary>
         /// Each speed preset pairs a frequency with an amplitude; a faster preset uses a smaller
         /// amplitude, for example 5 Hz at 15 versus 20 Hz at 1.
