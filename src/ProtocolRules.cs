@@ -98,8 +98,8 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 		public override bool PreExecutionValidate(IInstrument actualInstrument, bool checkPlateBeforeExecution, List<PreExecutionInformation> errors)
 		{
 			//check measurement technology/methods match between instrument and step
-			MeasurementMethods availableMethods = this.CurrentSession.Instrument.GetMeasurementMethods();
-			MeasurementTechnologyTypes availableTechnologies = this.CurrentSession.Instrument.GetMeasurementTechnologyTypes();
+			MeasurementMethods availableMethods = actualInstrument.GetMeasurementMethods();
+			MeasurementTechnologyTypes availableTechnologies = actualInstrument.GetMeasurementTechnologyTypes();
 			// Stops at the first measurement step that the instrument cannot perform, so at most
 			// one error is added.
 			foreach (MeasurementStep measurementStep in this.CurrentSession.Protocol.ProtocolSteps.Where(s => s.IsMeasurementStep()))
@@ -119,7 +119,7 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 			// missing one is reported.
 			if (this.CurrentSession.Protocol.ProtocolSteps.Any(s => s.Type == StepType.PhotometricFilterMeasurement))
 			{
-				var existingFilters = this.CurrentSession.Instrument.GetInstrumentFilters();
+				var existingFilters = actualInstrument.GetInstrumentFilters();
 				foreach (PhotometricFilter photoFilter in this.CurrentSession.Protocol.GetPhotometricFilters())
 				{
 					if (!existingFilters.Any(f => photoFilter.IsCorresponding(f)))

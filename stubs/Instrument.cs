@@ -98,6 +98,21 @@ namespace Brimerel.MIP.Platform.Domain
         /// Gets the serial number.
         /// </summary>
         string SerialNumber { get; }
+
+        /// <summary>
+        /// Gets the measurement methods that the instrument can perform.
+        /// </summary>
+        MeasurementMethods GetMeasurementMethods();
+
+        /// <summary>
+        /// Gets the measurement technologies that the instrument has.
+        /// </summary>
+        MeasurementTechnologyTypes GetMeasurementTechnologyTypes();
+
+        /// <summary>
+        /// Gets every installed filter.
+        /// </summary>
+        IList<Filter> GetInstrumentFilters();
     }
 
     /// <summary>

@@ -37,15 +37,16 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain.Tests
         }
 
         [Theory]
-        [InlineData( MeasurementMethods.None, 405, "SN-1", false )]
-        [InlineData( MeasurementMethods.Photometric, 620, "SN-1", false )]
-        [InlineData( MeasurementMethods.Photometric, 405, "SN-2", false )]
-        [InlineData( MeasurementMethods.Photometric, 405, "SN-1", true )]
-        public void PreExecutionCheckMatchesTheProtocolWithTheConnectedInstrument( MeasurementMethods methods, int protocolWavelength, string connectedSerialNumber, bool passes )
+        [InlineData( MeasurementMethods.None, 405, 405, "SN-1", false )]
+        [InlineData( MeasurementMethods.Photometric, 620, 405, "SN-1", false )]
+        [InlineData( MeasurementMethods.Photometric, 405, 620, "SN-1", false )]
+        [InlineData( MeasurementMethods.Photometric, 405, 405, "SN-2", false )]
+        [InlineData( MeasurementMethods.Photometric, 405, 405, "SN-1", true )]
+        public void PreExecutionCheckMatchesTheProtocolWithTheConnectedInstrument( MeasurementMethods connectedMethods, int protocolWavelength, int connectedWavelength, string connectedSerialNumber, bool passes )
         {
-            var platform = new Platform( methods, (1, 405) );
+            var platform = new Platform( MeasurementMethods.Photometric, (1, 405) );
             platform.Session.Protocol.ProtocolSteps.Add( platform.CreatePhotometry( (1, protocolWavelength) ) );
-            var engine = new ExecutionEngine( Platform.NewInstrument( connectedSerialNumber, methods, (1, 405) ) );
+            var engine = new ExecutionEngine( Platform.NewInstrument( connectedSerialNumber, connectedMethods, (1, connectedWavelength) ) );
             var information = new List<PreExecutionInformation>();
 
             Assert.Equal( passes, new PreExecutionChecker().CheckBeforeExecution( engine, platform.Session, platform.Rules, false, information ) );
