@@ -386,10 +386,9 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 					{
 						double totalDurationMilliSec = step.TotalDuration.Value.TotalMilliseconds;
 						double iterationIntervalMilliSec = step.IterationInterval.Value.TotalMilliseconds;
-						// Convert.ToInt32 rounds to the nearest millisecond and throws
-						// OverflowException above int.MaxValue ms, which is roughly 24.8 days.
-						int totalDurationInt = Convert.ToInt32(totalDurationMilliSec);
-						int iterationIntervalInt = Convert.ToInt32(iterationIntervalMilliSec);
+						// Convert.ToInt64 rounds to the nearest millisecond.
+						long totalDurationInt = Convert.ToInt64(totalDurationMilliSec);
+						long iterationIntervalInt = Convert.ToInt64(iterationIntervalMilliSec);
 
 						// If iteration interval is zero, test if total duration is zero too, else trigger a warning.
 						if (iterationIntervalInt == 0)
@@ -412,7 +411,7 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 						else
 						{
 							// Calculate maximum kinetic loop count
-							int maxCalculateCount = totalDurationInt / iterationIntervalInt + 1;
+							long maxCalculateCount = totalDurationInt / iterationIntervalInt + 1;
 							if (totalDurationInt > 0 && iterationIntervalInt > 0 && maxCalculateCount > max)
 							{
 								errors.Add(new ValidationError
