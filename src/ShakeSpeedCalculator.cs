@@ -14,16 +14,16 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 			switch (speed)
 			{
 				case ShakeSpeed.Slow:
-					amplitudeMm = 15;
-					frequencyHz = 5;
+					amplitudeMm = CommonConst.SHAKE_LOW_AMPLITUDE_MM;
+					frequencyHz = CommonConst.SHAKE_LOW_FREQUENCY_HZ;
 					return true;
 				case ShakeSpeed.Normal:
-					amplitudeMm = 3;
-					frequencyHz = 11;
+					amplitudeMm = CommonConst.SHAKE_MEDIUM_AMPLITUDE_MM;
+					frequencyHz = CommonConst.SHAKE_MEDIUM_FREQUENCY_HZ;
 					return true;
 				case ShakeSpeed.Fast:
-					amplitudeMm = 1;
-					frequencyHz = 20;
+					amplitudeMm = CommonConst.SHAKE_HIGH_AMPLITUDE_MM;
+					frequencyHz = CommonConst.SHAKE_HIGH_FREQUENCY_HZ;
 					return true;
 			}
 
