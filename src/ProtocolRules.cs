@@ -18,8 +18,8 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 
 		public override void GetKineticLoopLimits(out int min, out int max)
 		{
-			min = 2;
-			max = 1000;
+			min = CommonConst.MINIMUM_KINETIC_LOOP_COUNT_UI;
+			max = CommonConst.MAXIMUM_KINETIC_LOOP_COUNT_UI;
 		}
 
 		public override bool ValidateProtocolRoot(Brimerel.MIP.Platform.Domain.Protocol protocol, List<ValidationError> errors)
@@ -346,7 +346,7 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 			if (step.LoopCount.HasValue)
 			{
 				// Evaluates to 2, the same minimum that GetKineticLoopLimits reports.
-				int min = Math.Max(1, 2);
+				int min = Math.Max(CommonConst.MINIMUM_KINETIC_LOOP_COUNT, CommonConst.MINIMUM_KINETIC_LOOP_COUNT_UI);
 				// A loop count of zero means duration mode, so the minimum is not applied to it.
 				// The maximum check below still runs.
 				if (step.LoopCount.Value > 0)       // =0 => duration mode
@@ -366,7 +366,7 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 				}
 
 				// Evaluates to 1000, the same maximum that GetKineticLoopLimits reports.
-				int max = Math.Min(65535, 1000);
+				int max = Math.Min(CommonConst.MAXIMUM_KINETIC_LOOP_COUNT, CommonConst.MAXIMUM_KINETIC_LOOP_COUNT_UI);
 				if (step.LoopCount.Value > max)
 				{
 					errors.Add(new ValidationError
@@ -509,9 +509,9 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 				// no filters
 				message = ResourceTexts.RulesErrorNoFilters;
 			}
-			else if (fs.Count > 1)
+			else if (fs.Count > CommonConst.MAXIMUM_NUMBER_OF_FILTERS_IN_MEASUREMENT)
 			{
-				message = string.Format(ResourceTexts.RulesErrorTooManyFilters, 1);
+				message = string.Format(ResourceTexts.RulesErrorTooManyFilters, CommonConst.MAXIMUM_NUMBER_OF_FILTERS_IN_MEASUREMENT);
 			}
 
 			// Filters are matched against the instrument only once the count is valid, and only
