@@ -75,7 +75,7 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 
 		public override PreExecutionCheckRequest GetPreExecutionCheckRequest(bool checkPlateBeforeExecution)
 		{
-			PreExecutionCheckRequest memberToRequest = null;
+			PreExecutionCheckRequest request = null;
 			if (this.CurrentSession != null)
 			{
 				if (this.CurrentSession.Protocol == null)
@@ -87,12 +87,12 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 				// Otherwise this returns null, and it also returns null when there is no session.
 				if (this.CurrentSession.Protocol.ProtocolSteps.Any(s => s.Type == StepType.PhotometricFilterMeasurement))
 				{
-					memberToRequest = new PreExecutionCheckRequest();
-					memberToRequest.AskPhotometricFilters = true;
+					request = new PreExecutionCheckRequest();
+					request.AskPhotometricFilters = true;
 				}
 			}
 
-			return memberToRequest;
+			return request;
 		}
 
 		public override bool PreExecutionValidate(IInstrument actualInstrument, bool checkPlateBeforeExecution, List<PreExecutionInformation> errors)
@@ -500,16 +500,16 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 		private bool ValidatePhotometricFilters(PhotometricFilterMeasurementStep step, List<ValidationError> errors)
 		{
 			string message = null;
-			var fs = step.Filters;
+			var filters = step.Filters;
 
 			// Exactly one filter is allowed. Having none and having more than one each produce one
 			// message for the Filters property.
-			if (fs.Count == 0)
+			if (filters.Count == 0)
 			{
 				// no filters
 				message = ResourceTexts.RulesErrorNoFilters;
 			}
-			else if (fs.Count > CommonConst.MAXIMUM_NUMBER_OF_FILTERS_IN_MEASUREMENT)
+			else if (filters.Count > CommonConst.MAXIMUM_NUMBER_OF_FILTERS_IN_MEASUREMENT)
 			{
 				message = string.Format(ResourceTexts.RulesErrorTooManyFilters, CommonConst.MAXIMUM_NUMBER_OF_FILTERS_IN_MEASUREMENT);
 			}
@@ -519,11 +519,11 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 			if (message == null)
 			{
 				IList<Filter> instrumentFilters = this.CurrentSession.Instrument.GetFilters(InstrumentModuleType.PhotometricCassette, FilterContainerType.Dynamic);
-				PhotometricFilter other = fs.FirstOrDefault(filter => !instrumentFilters.Any(instrumentFilter => filter.IsCorresponding(instrumentFilter)));
+				PhotometricFilter missingFilter = filters.FirstOrDefault(filter => !instrumentFilters.Any(instrumentFilter => filter.IsCorresponding(instrumentFilter)));
 
-				if (other != null)
+				if (missingFilter != null)
 				{
-					message = string.Format(ResourceTexts.RulesErrorInvalidFilter, other.Name, other.FilterPosition, other.Wavelength);
+					message = string.Format(ResourceTexts.RulesErrorInvalidFilter, missingFilter.Name, missingFilter.FilterPosition, missingFilter.Wavelength);
 				}
 			}
 
