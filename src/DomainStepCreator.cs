@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Brimerel.MIP.Platform.Domain;
 using Brimerel.MIP.Reader.Domain;
-using Brimerel.MIP.Reader.MultiskanFC.Domain;
 
 namespace Brimerel.MIP.Reader.MultiskanFC.Domain
 {
