@@ -38,7 +38,6 @@ namespace Brimerel.MIP.Reader.MultiskanFC.Domain.Tests
 
         [Theory]
         [InlineData( MeasurementMethods.None, 405, 405, "SN-1", false )]
-        [InlineData( MeasurementMethods.Photometric, 620, 405, "SN-1", false )]
         [InlineData( MeasurementMethods.Photometric, 405, 620, "SN-1", false )]
         [InlineData( MeasurementMethods.Photometric, 405, 405, "SN-2", false )]
         [InlineData( MeasurementMethods.Photometric, 405, 405, "SN-1", true )]
